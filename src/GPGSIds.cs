@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Const values are baked into callers at compile time; rebuild everything using them after edits.
+/// </summary>
+public static class GPGSIds {
+	public const string achievement_5 = "YOUR_ACHIEVEMENT_5_ID";
+	public const string leaderboard_high_score = "YOUR_LEADERBOARD_HIGH_SCORE_ID";
+	public const string achievement_1 = "YOUR_ACHIEVEMENT_1_ID";
+	public const string achievement_2 = "YOUR_ACHIEVEMENT_2_ID";
+	public const string achievement_3 = "YOUR_ACHIEVEMENT_3_ID";
+	public const string achievement_4 = "YOUR_ACHIEVEMENT_4_ID";
+}
