@@ -36,6 +36,11 @@ public class MenuManager : MonoBehaviour {
 			PlayerPrefs.SetFloat("Sound", 1);
 		}
 
+		if (!PlayerPrefs.HasKey("LevelsUnlocked"))
+		{
+			PlayerPrefs.SetInt("LevelsUnlocked", 1);
+		}
+
 		// The Music setting drives the global listener volume, so it scales every audio source,
 		// not only music.
 		AudioListener.volume=PlayerPrefs.GetFloat ("Music");
