@@ -11,14 +11,12 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		public string name;
 		public string tag = "Untagged";
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform;
 		List<Component> components = new List<Component> ();
 
-		public GameObject (string name) {
-			this.name = name;
+		public GameObject () {
 			transform = AddComponent<Transform> ();
 		}
 
@@ -89,7 +87,7 @@ namespace UnityEngine {
 
 	public struct Vector2 {
 		public float x, y;
-		public static Vector2 zero => new Vector2 (0, 0);
+		public static readonly Vector2 zero;
 
 		public Vector2 (float x, float y) {
 			this.x = x;
@@ -144,14 +142,11 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float deltaTime = 0.02f;
-		public static float timeScale = 1;
+		public static float deltaTime = 0.02f, timeScale = 1;
 	}
 
 	public static class Screen {
-		public static int sleepTimeout;
-		public static int width = 1280;
-		public static int height = 720;
+		public static int sleepTimeout, width = 1280, height = 720;
 	}
 
 	public static class AudioListener {
@@ -202,12 +197,7 @@ namespace UnityEngine.SceneManagement {
 		public static Scene GetSceneByName (string name) => new Scene { name = loaded.Contains (name) ? name : null };
 		public static Scene GetActiveScene () => new Scene { name = active };
 
-		public static bool SetActiveScene (Scene scene) {
-			if (scene.name == null)
-				return false;
-			active = scene.name;
-			return true;
-		}
+		public static void SetActiveScene (Scene scene) => active = scene.name ?? active;
 
 		public static void UnloadScene (string name) => loaded.Remove (name);
 	}
