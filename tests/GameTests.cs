@@ -109,6 +109,7 @@ public class GameTests {
 		camera.distance = 10;
 		camera.Shake = new Vector3 (0, 1, 0);
 		Host.Frame ();
+		// A swipe of -0.8 turns 21 degrees a frame at distance 5, twice that at 10.
 		Assert.Equal ((-20, yaw - 21 - 42), Angles (camera));
 		var toTarget = camera.target.position - camera.transform.position;
 		Assert.Equal (10, (toTarget + camera.Shake).magnitude, 3);
