@@ -99,9 +99,11 @@ public static class Host {
 				go.SendMessage (message);
 	}
 
-	// One frame: the scene built when it became the active one, Start for objects newly active,
-	// the train moved as physics would and its trigger entered, then Update and LateUpdate.
+	// One frame: the loads let through ended, the scene built when it became the active one, Start
+	// for objects newly active, the train moved as physics would and its trigger entered, then Update
+	// and LateUpdate.
 	public static void Frame () {
+		SceneManager.Update ();
 		if (SceneManager.GetActiveScene ().name != scene)
 			Build ();
 		foreach (var go in Objects.ToArray ())

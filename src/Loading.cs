@@ -32,7 +32,7 @@ public class Loading : MonoBehaviour {
 		{
 		DummyStatus = 1;
 		ActivateScene();
-			Loaded = true;
+			Loaded = AsyncLoader.isDone;
 		}
 	}
 		
@@ -48,6 +48,7 @@ public class Loading : MonoBehaviour {
 	void ActivateScene ()
 	{
 		AsyncLoader.allowSceneActivation = true;
+		if (!AsyncLoader.isDone) return;
 		SceneManager.SetActiveScene(SceneManager.GetSceneByName(LevelToLoad));
 		Debug.Log ("Scene"+SceneManager.GetActiveScene().name);
 		SceneManager.UnloadScene("Loading");

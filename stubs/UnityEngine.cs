@@ -71,18 +71,9 @@ namespace UnityEngine {
 	}
 
 	public class AsyncOperation {
-		internal Action activate;
-		bool allow;
-		public bool allowSceneActivation {
-			get => allow;
-			set {
-				if (value && !allow)
-					activate ();
-				allow = value;
-			}
-		}
-		public bool isDone => allow;
-		public float progress => allow ? 1 : 0.9f;
+		internal string scene;
+		public bool allowSceneActivation, isDone;
+		public float progress => isDone ? 1 : 0.9f;
 	}
 
 	public struct Vector2 {
@@ -184,7 +175,19 @@ namespace UnityEngine.SceneManagement {
 		static List<string> loaded = new List<string> ();
 		static string active;
 
-		public static AsyncOperation LoadSceneAsync (string name) => new AsyncOperation { activate = () => loaded.Add (name) };
+		static List<AsyncOperation> loads = new List<AsyncOperation> ();
+
+		public static AsyncOperation LoadSceneAsync (string name) {
+			loads.Add (new AsyncOperation { scene = name });
+			return loads [^1];
+		}
+
+		public static void Update () {
+			foreach (var load in loads.FindAll (load => load.allowSceneActivation)) {
+				loaded.Add (load.scene);
+				load.isDone = loads.Remove (load);
+			}
+		}
 
 		public static void LoadScene (string name, LoadSceneMode mode = LoadSceneMode.Single) {
 			if (mode == LoadSceneMode.Single) {
@@ -197,7 +200,7 @@ namespace UnityEngine.SceneManagement {
 		public static Scene GetSceneByName (string name) => new Scene { name = loaded.Contains (name) ? name : null };
 		public static Scene GetActiveScene () => new Scene { name = active };
 
-		public static void SetActiveScene (Scene scene) => active = scene.name ?? active;
+		public static void SetActiveScene (Scene scene) => active = scene.name ?? throw new ArgumentException ();
 
 		public static void UnloadScene (string name) => loaded.Remove (name);
 	}

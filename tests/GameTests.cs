@@ -56,7 +56,7 @@ public class GameTests {
 		int frames = 1;
 		for (; SceneManager.GetActiveScene ().name == "Loading"; frames++)
 			Host.Frame ();
-		Assert.InRange (frames, 100, 101);
+		Assert.InRange (frames, 101, 102);
 		Assert.Equal (1, fill.fillAmount);
 		Assert.Null (SceneManager.GetSceneByName ("Loading").name);
 		SceneManager.LoadScene ("Level2", LoadSceneMode.Additive);
