@@ -34,7 +34,6 @@ public class OrbitCamera : MonoBehaviour {
 	{
 		instance = this;
 		DiffValue = new Vector3 (0,0);
-		Vector3 angles = target.transform.position;
 		Vector3 angle = transform.localEulerAngles;
 		x = angle.y;
 		y = angle.x;
@@ -110,9 +109,7 @@ public class OrbitCamera : MonoBehaviour {
 			Vector3 position = rotation * negDistance + Goal+Shake;
 
 		transform.localPosition = position;
-		Vector3 tpos = transform.position;
-		Vector3 target2 = target.position;
-		tempLook = target2 - tpos;
+		tempLook = target.position - transform.position;
 
 		// Aiming uses world positions while placement uses local ones, so the look stays on the
 		// target under a parent transform.
