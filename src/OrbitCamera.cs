@@ -33,7 +33,7 @@ public class OrbitCamera : MonoBehaviour {
 	void Start () 
 	{
 		instance = this;
-		DiffValue = new Vector3 (0,0);
+		DiffValue = Vector2.zero;
 		Vector3 angle = transform.localEulerAngles;
 		x = angle.y;
 		y = angle.x;
@@ -53,7 +53,7 @@ public class OrbitCamera : MonoBehaviour {
 		DummyTimer=0;
 		// A nudge of 1 on x that decays to zero over the next frames, giving a short automatic
 		// swing after a reset.
-		DiffValue = new Vector3 (1,0);
+		DiffValue = new Vector2 (1,0);
 	}
 
 	void Update()
@@ -67,7 +67,7 @@ public class OrbitCamera : MonoBehaviour {
 			DummyTimer += 0.1f;
 			DiffValue = Vector2.Lerp (DiffValue, Vector2.zero, 0.8f*Time.deltaTime);
 		} else {
-			DiffValue = new Vector3 (TCKInput.GetAxis ("Touchpad", EAxisType.Horizontal),
+			DiffValue = new Vector2 (TCKInput.GetAxis ("Touchpad", EAxisType.Horizontal),
 				TCKInput.GetAxis ("Touchpad", EAxisType.Vertical));
 		}
 			if(target)

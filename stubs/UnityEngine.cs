@@ -89,8 +89,6 @@ namespace UnityEngine {
 			t = Mathf.Clamp (t, 0, 1);
 			return new Vector2 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
-
-		public static implicit operator Vector2 (Vector3 v) => new Vector2 (v.x, v.y);
 	}
 
 	public struct Vector3 {
