@@ -13,7 +13,7 @@ public class MenuManager : MonoBehaviour {
 
 	void Start () {
 
-		Screen.sleepTimeout=-1;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 		Time.timeScale=1;
 		// DefaultMenu is static, so a scene that sets it before loading the menu picks which panel
 		// opens; the cast indexes AllMenus.

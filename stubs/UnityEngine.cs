@@ -138,6 +138,10 @@ namespace UnityEngine {
 		public static int sleepTimeout, width = 1280, height = 720;
 	}
 
+	public static class SleepTimeout {
+		public const int NeverSleep = -1;
+	}
+
 	public static class AudioListener {
 		public static float volume = 1;
 	}
